@@ -18,7 +18,7 @@ public class ButtonSender : MonoBehaviour
         button.onClick.AddListener(delegate{ onCLick.Invoke(transform);});
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
         Button button = GetComponent<Button>();
 

@@ -149,6 +149,8 @@ public class SimonGame : MonoBehaviour
         _timerCloseQuest = FindObjectOfType<TimerCloseQuest>();
 
         MakeActionsClick(_panelButtons);
+
+        Invoke("StartGame", _deleayStart);
     }
 
     public void StartGame()
