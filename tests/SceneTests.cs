@@ -87,7 +87,7 @@ public class SceneTests
         {
             float[] before = elements.Select(e => e.localPosition.y).ToArray();
             Host.Frame();
-            if (elements.All(e => e.localPosition.y != before[System.Array.IndexOf(elements, e)])) moving++;
+            if (elements.Select((e, i) => e.localPosition.y != before[i]).All(moved => moved)) moving++;
         }
         Assert.InRange(moving, (int)(time / 0.02f) - 1, (int)(time / 0.02f) + 1);
     }
@@ -130,10 +130,11 @@ public class SceneTests
         List<string> raised = new List<string>();
         OnTriggerEnterSender sender = Sender(5f, raised);
         GameObject rock = new GameObject("Rock");
+        rock.AddComponent<Collider>();
         rock.transform.parent = _scene.Bomb.transform;
         foreach (string message in new[] { "OnTriggerEnter", "OnTriggerExit", "OnTriggerStay" })
         {
-            Send(sender, message, rock.AddComponent<Collider>());
+            Send(sender, message, rock);
             Host.Run(1.1f);
         }
         Assert.Empty(raised);
@@ -268,11 +269,6 @@ public class SceneTests
 
     private static void Send(OnTriggerEnterSender sender, string message, GameObject collider)
     {
-        Send(sender, message, collider.GetComponent<Collider>());
-    }
-
-    private static void Send(OnTriggerEnterSender sender, string message, Collider collider)
-    {
-        sender.gameObject.SendMessage(message, collider);
+        sender.gameObject.SendMessage(message, collider.GetComponent<Collider>());
     }
 }
