@@ -5,7 +5,6 @@ using UnityStandardAssets.Characters.ThirdPerson;
 // The host's part: builds the scene that Unity would load, runs its frames and plays it as a user.
 Scene scene = Scene.Build();
 Host.Frame();
-Host.Frame();
 
 System.Console.WriteLine("== Comic: timeScale " + Time.timeScale + ", music playing: " + scene.Music.GetComponent<AudioSource>().isPlaying);
 while (scene.Comix)

@@ -16,7 +16,6 @@ public class SceneTests
         Host.Reset();
         _scene = Scene.Build();
         Host.Frame();
-        Host.Frame();
     }
 
     [Fact]
@@ -47,7 +46,6 @@ public class SceneTests
         Scene scene = Scene.Build();
         scene.ComixScript.ShowComix();
         Assert.True(scene.Back.activeSelf);
-        Host.Frame();
         Host.Frame();
         Assert.False(scene.Comix);
         Assert.Equal(1f, Time.timeScale);
@@ -167,6 +165,7 @@ public class SceneTests
             List<Transform> sequence = User.WatchSequence();
             Assert.Equal(stage, sequence.Count);
             Assert.Equal(stage - 1, User.Lamps.Progress);
+            Assert.Equal(stage == 1, User.Buttons.parent.GetChild(2).gameObject.activeSelf);
             sequence.ForEach(User.Click);
         }
         Assert.Equal(3, User.Lamps.Progress);
