@@ -26,7 +26,8 @@ namespace UnityEngine
             Input.down.UnionWith(Input.pressed);
             Input.pressed.Clear();
 
-            foreach (MonoBehaviour behaviour in Behaviours())
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (!behaviour.started && behaviour && behaviour.enabled && behaviour.gameObject.Live)
                 {
@@ -34,7 +35,7 @@ namespace UnityEngine
                     if (Call(behaviour, "Start") is IEnumerator routine) behaviour.StartCoroutine(routine);
                 }
             }
-            foreach (MonoBehaviour behaviour in Behaviours())
+            foreach (MonoBehaviour behaviour in behaviours)
                 if (behaviour.started && behaviour && behaviour.enabled && behaviour.gameObject.Live) Call(behaviour, "Update");
 
             foreach (Coroutine coroutine in coroutines.ToArray())
