@@ -19,15 +19,17 @@ public static class User
     {
         List<Transform> sequence = new List<Transform>();
         HashSet<Transform> lit = new HashSet<Transform>();
+        GameObject panelLock = Lock;
+        Transform buttons = Buttons;
         bool locked = false;
-        for (int frame = 0; frame < 5000 && (!locked || Lock.activeSelf); frame++)
+        for (int frame = 0; frame < 5000 && (!locked || panelLock.activeSelf); frame++)
         {
             Host.Frame();
-            locked |= Lock.activeSelf;
-            foreach (Transform button in Children(Buttons))
+            locked |= panelLock.activeSelf;
+            foreach (Transform button in Children(buttons))
             {
                 bool on = button.GetComponent<SelectImage>().enabled;
-                if (on && Lock.activeSelf && !lit.Contains(button)) sequence.Add(button);
+                if (on && panelLock.activeSelf && !lit.Contains(button)) sequence.Add(button);
                 if (on) lit.Add(button); else lit.Remove(button);
             }
         }
