@@ -248,10 +248,7 @@ namespace UnityEngine
             foreach (Component component in source.componentList)
             {
                 if (component is Transform) continue;
-                Component clone = (Component)Activator.CreateInstance(component.GetType(), true);
-                clone.gameObject = copy;
-                copy.componentList.Add(clone);
-                copies[component] = clone;
+                copies[component] = copy.AddComponent(component.GetType());
             }
             foreach (Transform child in source.transform.children) Copy(child.gameObject, copy.transform, copies);
             return copy;

@@ -29,9 +29,10 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject gameObject in Host.objects)
-                if (gameObject.Live)
-                    foreach (Component component in gameObject.componentList)
-                        if (component is T found) return found;
+            {
+                T found = gameObject.Live ? gameObject.GetComponent<T>() : null;
+                if (found != null) return found;
+            }
             return null;
         }
     }
