@@ -37,7 +37,7 @@ public class BarrelElement : MonoBehaviour {
         // Wraps an element leaving the bottom back to the top, which makes the reel endless.
         if (transform.localPosition.y < -barrel.BarrelSize/2)
         {
-            transform.localPosition = new Vector2(0, barrel.BarrelSize / 2 - barrel.cellSize / 2);
+            transform.localPosition = transform.localPosition + new Vector3(0, barrel.BarrelSize + barrel.offset, 0);
         }
     }
 

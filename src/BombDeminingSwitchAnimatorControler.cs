@@ -45,10 +45,10 @@ public class BombDeminingSwitchAnimatorControler : MonoBehaviour
 
         Animator animatator = GetComponent<Animator>();
         Array enumValues = Enum.GetValues(typeof(HumanBodyBones));
-        for (int i = 0; i < enumValues.Length; i++)
+        for (int i = 0; i < enumValues.Length - 1; i++)
         {
             // Casting the loop index assumes the enum values are 0..N-1; the last value LastBone
-            // has no transform and is skipped by the check below.
+            // is no bone and is left out of the loop.
             HumanBodyBones enumElement = (HumanBodyBones)i;
 
             Transform bone = animatator.GetBoneTransform(enumElement);

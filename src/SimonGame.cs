@@ -167,11 +167,15 @@ public class SimonGame : MonoBehaviour
 
     private void OnWinGame()
     {
+        _workingCoroutine = true;
+
         StartCoroutine(ProgressUIUpdate(3, true));       
     }
 
     private void OnGameOver()
     {
+        _workingCoroutine = true;
+
         StartCoroutine(ProcessGameOver());
     }
 

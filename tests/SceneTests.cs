@@ -74,8 +74,8 @@ public class SceneTests
             Assert.Equal((i - 5) * 110f, elements[i].localPosition.y);
             Assert.Equal(100f, ((RectTransform)elements[i]).sizeDelta.y);
         }
-        // Element 0 was laid out at -550, below the bottom at -1090 / 2, and wrapped to the top.
-        Assert.Equal(1090f / 2 - 50f, elements[0].localPosition.y);
+        // Element 0 was laid out at -550, below the bottom at -1090 / 2, and wrapped to the top slot.
+        Assert.Equal(550f, elements[0].localPosition.y);
         Assert.Equal("01", elements[1].GetComponent<Image>().sprite.name);
 
         float time = _scene.Barrel.Play();
@@ -194,13 +194,15 @@ public class SceneTests
         EnterTrigger();
         Host.Run(1f);
         Kneel();
-        User.WatchSequence();
+        User.Click(User.WatchSequence()[0]);
+        Transform second = User.WatchSequence()[1];
         TimerCloseQuest timer = Object.FindObjectOfType<TimerCloseQuest>();
-        float left = TimeLeft(timer);
-        User.Click(User.Buttons.GetChild(0));
-        Host.Run(0.1f);
-        Assert.InRange(left - TimeLeft(timer), 15f, 15.2f);
+        float deadline = Time.time + TimeLeft(timer);
+        // The second button first is wrong; clicking it again while that is forfeited costs nothing.
+        User.Click(second);
+        User.Click(second);
         Assert.Single(User.WatchSequence());
+        Assert.InRange(deadline - Time.time - TimeLeft(timer), 14.9f, 15.1f);
         Assert.Equal(0, User.Lamps.Progress);
 
         for (int frame = 0; frame < 2000 && timer; frame++) Host.Frame(0.1f);
