@@ -58,8 +58,6 @@ public class SimonGame : MonoBehaviour
 
 
             Stack<Transform> stackTransforms = new Stack<Transform>();
-
-            stackTransforms = new Stack<Transform>();
             stackTransforms.Push(transforms[2]);
             stackTransforms.Push(transforms[1]);
             stackTransforms.Push(transforms[0]);
