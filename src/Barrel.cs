@@ -16,12 +16,12 @@ public class Barrel : MonoBehaviour {
         {
             barrelElements[i].GetComponent<RectTransform>().sizeDelta = new Vector2(cellSize, cellSize);
             // Centres the column: with 10 elements, indexes 0..9 map to slots -5..4.
-            int le = i - barrelElements.Length / 2;
+            int slot = i - barrelElements.Length / 2;
             // This condition holds only when there is a single element; otherwise the step is
             // cellSize + offset.
-            float sv = le * (cellSize+ ((i == 0 && i == barrelElements.Length - 1) ? 0f : offset));
+            float slotY = slot * (cellSize+ ((i == 0 && i == barrelElements.Length - 1) ? 0f : offset));
 
-            barrelElements[i].GetComponent<RectTransform>().localPosition = new Vector2(0, sv);
+            barrelElements[i].GetComponent<RectTransform>().localPosition = new Vector2(0, slotY);
         }
     }
 	

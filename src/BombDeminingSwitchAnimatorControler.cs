@@ -43,7 +43,7 @@ public class BombDeminingSwitchAnimatorControler : MonoBehaviour
     {
         listBones = new List<DataBone>();
 
-        Animator animatator = GetComponent<Animator>();
+        Animator animator = GetComponent<Animator>();
         Array enumValues = Enum.GetValues(typeof(HumanBodyBones));
         for (int i = 0; i < enumValues.Length - 1; i++)
         {
@@ -51,7 +51,7 @@ public class BombDeminingSwitchAnimatorControler : MonoBehaviour
             // is no bone and is left out of the loop.
             HumanBodyBones enumElement = (HumanBodyBones)i;
 
-            Transform bone = animatator.GetBoneTransform(enumElement);
+            Transform bone = animator.GetBoneTransform(enumElement);
 
             // Unity's bool conversion on Object: false for null or missing bones.
             if (bone == true)
@@ -63,10 +63,10 @@ public class BombDeminingSwitchAnimatorControler : MonoBehaviour
 
     private void RestoreBones()
     {
-        Animator animatator = GetComponent<Animator>();
+        Animator animator = GetComponent<Animator>();
         foreach (DataBone dataBone in listBones)
         {
-           Transform bone = animatator.GetBoneTransform(dataBone.humanBodyBones);
+           Transform bone = animator.GetBoneTransform(dataBone.humanBodyBones);
            dataBone.Set(bone);
         }
     }

@@ -258,9 +258,9 @@ public class SimonGame : MonoBehaviour
         {
             someActiveButton = false;
 
-            foreach (Transform transfrom in _lastButtons)
+            foreach (Transform button in _lastButtons)
             {
-                if (transfrom.GetComponent<SelectImage>().enabled)
+                if (button.GetComponent<SelectImage>().enabled)
                 {
                     someActiveButton = true;
                     break;
@@ -307,9 +307,9 @@ public class SimonGame : MonoBehaviour
             someActiveButton = false;
 
             // Waits for the player's last click blink to finish before showing the sequence.
-            foreach (Transform transfrom in buttons)
+            foreach (Transform button in buttons)
             {
-                if (transfrom.GetComponent<SelectImage>().enabled)
+                if (button.GetComponent<SelectImage>().enabled)
                 {
                     someActiveButton = true;
                     break;
